@@ -1,0 +1,15 @@
+namespace NoOpMenu {
+	using StringTable;
+	using System.Runtime.CompilerServices;
+    using X.CommLib.Consoles;
+	internal class ExitCommand :X.CommLib.Consoles.ConsoleCommand {
+		public override string MenuName {
+			[MethodImpl(MethodImplOptions.NoInlining)]get {
+				return Lookup.GTadclXV9(2104);
+			}
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void RunCommand() {
+		}
+	}
+}

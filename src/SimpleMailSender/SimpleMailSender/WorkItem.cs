@@ -1,0 +1,18 @@
+using System;
+using System.Windows.Forms;
+using X.CommLib.Ctrl.WinForm;
+using X.CommLib.LightYear;
+using X.CommLib.Net;
+using X.CommLib.Net.SmtpClient.Esmtp;
+using X.PostMan.Core;
+
+namespace SimpleMailSender
+{
+    public class WorkItem : EmailData
+    {
+        public WorkStatus WorkStatus { get; set; }
+        public string LastMessage { get; set; }
+        public DateTime LastUpTime { get; set; }
+
+    }
+}
