@@ -6,8 +6,6 @@ namespace Commands
     using X.CommLib.Consoles;
     using X.CommLib.Logs;
     using X.CommLib.Net.Email;
-    using X.CommLib.Threader;
-    using X.PostMan.Core;
 
     internal abstract class BaseCommand : ConsoleCommand
     {

@@ -12,7 +12,6 @@ namespace Import
     using System.Windows.Forms;
     using X.CommLib.Consoles;
     using X.CommLib.Miscellaneous;
-    using X.CommLib.Office;
 
     [Description("导入邮件地址")]
     internal class ImportEmailCommand : BaseCommand
@@ -93,7 +92,9 @@ namespace Import
                 {
                     if (headers == null)
                     {
-                        headers = csv.FieldHeaders;
+                        csv.ReadHeader();
+                        headers = csv.Context.HeaderRecord;
+                        continue;
                     }
 
                     int index = Array.FindIndex(headers, header => header.Same("Address", false));
@@ -116,7 +117,7 @@ namespace Import
             return list.ToArray();
         }
 
-        private EmailParam GetEmailParam(ICsvReaderRow row, IList<string> headers)
+        private EmailParam GetEmailParam(IReaderRow row, IList<string> headers)
         {
             EmailParam emailParam = new EmailParam();
             for (int index = 0; index < headers.Count; index++)

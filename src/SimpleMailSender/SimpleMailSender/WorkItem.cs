@@ -1,10 +1,7 @@
 using System;
 using System.Windows.Forms;
-using X.CommLib.Ctrl.WinForm;
 using X.CommLib.LightYear;
 using X.CommLib.Net;
-using X.CommLib.Net.SmtpClient.Esmtp;
-using X.PostMan.Core;
 
 namespace SimpleMailSender
 {

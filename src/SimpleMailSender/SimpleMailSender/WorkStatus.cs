@@ -1,0 +1,9 @@
+namespace SimpleMailSender
+{
+    public enum WorkStatus
+    {
+        None = 0,
+        Successful,
+        Failed,
+    }
+}
