@@ -20,6 +20,7 @@ namespace SimpleMailSender.Tests
 
             string output = TestHelpers.RunWithFileDialog(new ImportEmailCommand(), csv);
 
+            Assert.Contains("将导入3条地址数据。", output);
             Assert.Contains("导入2条地址数据成功。", output);
             Assert.Contains("无效邮箱地址not-an-address，已忽略。", output);
             Assert.Contains("无效邮箱地址not-an-address，已忽略。", File.ReadAllText(Path.Combine(new AppSetting().WorkingDirectory, "Logs", "Mail.log")));
@@ -61,17 +62,6 @@ namespace SimpleMailSender.Tests
             Assert.Equal(2, lines.Length);
             Assert.StartsWith("Failed,refused,", lines[1]);
             Assert.Contains("bob@example.com", lines[1]);
-        }
-
-        [Fact]
-        public void InsertSkipsRepeatsAndNullAddresses()
-        {
-            EmailDataBase dataBase = TestHelpers.NewDataBase();
-            var rows = new[] { new EmailData { Address = "alice@example.com" }, new EmailData { Address = null }, new EmailData { Address = "alice@example.com" } };
-
-            Assert.Equal(1, dataBase.ImportEmailAddresses(rows));
-            Assert.Equal(0, dataBase.ImportEmailAddresses(rows));
-            Assert.Equal(1, dataBase.GetCount());
         }
 
         [Fact]

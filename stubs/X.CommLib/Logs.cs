@@ -36,7 +36,7 @@ namespace X.CommLib.Logs
         {
             if (logFilePath != null)
             {
-                File.AppendAllText(logFilePath, string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2} {3}{4}", DateTime.Now, sender, e.Message, e.Exception, Environment.NewLine));
+                File.AppendAllText(logFilePath, string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2} {3}{4}", DateTime.Now, sender, e.Message, e.Exception == null ? null : e.Exception.Message, Environment.NewLine));
             }
         }
     }
