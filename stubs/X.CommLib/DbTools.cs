@@ -72,11 +72,6 @@ namespace X.CommLib.DbTools
             var column = new DataColumn(name, type) { Unique = unique, AutoIncrement = autoIncrement };
             column.DefaultValue = defaultValue ?? DBNull.Value;
             column.AllowDBNull = allowDBNull ?? true;
-            if (maxLength.HasValue)
-            {
-                column.MaxLength = maxLength.Value;
-            }
-
             return column;
         }
 
