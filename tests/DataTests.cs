@@ -20,7 +20,7 @@ namespace SimpleMailSender.Tests
 
             string output = TestHelpers.RunWithFileDialog(new ImportEmailCommand(), csv);
 
-            Assert.Contains("将导入3条地址数据。", output);
+            Assert.Contains("将导入2条地址数据。", output);
             Assert.Contains("导入2条地址数据成功。", output);
             Assert.Contains("无效邮箱地址not-an-address，已忽略。", output);
             Assert.Contains("无效邮箱地址not-an-address，已忽略。", File.ReadAllText(Path.Combine(new AppSetting().WorkingDirectory, "Logs", "Mail.log")));

@@ -104,6 +104,11 @@ namespace Import
                     }
 
                     string address = AdjustNewMailAddress(csv.GetField<string>(index));
+                    if (address == null)
+                    {
+                        continue;
+                    }
+
                     EmailParam emailParam = this.GetEmailParam(csv, headers);
 
                     EmailData emailData = new EmailData()
