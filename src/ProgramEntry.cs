@@ -12,13 +12,13 @@ namespace Startup {
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			StartLogging();
-			if (!LoginForm.Active(Lookup.GTadclXV9(1796), Lookup.GTadclXV9(1816), null))
+			if (!LoginForm.Active(Lookup.GetString(1796), Lookup.GetString(1816), null))
 				return;
 			ConsoleCommand.RunCommand(new MainMenuCommand());
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void StartLogging() {
-			LogHelper.StartLogSystem(Lookup.GTadclXV9(1830), Lookup.GTadclXV9(1842), null, true);
+			LogHelper.StartLogSystem(Lookup.GetString(1830), Lookup.GetString(1842), null, true);
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace StringTable {
 			{4398, "SELECT * FROM EmailDatas"},
 			{4454, "UPDATE EmailDatas SET WorkStatus = @Status, LastMessage = @Message, LastUpTime = @LastUpTime WHERE Address = @Address"},
 		};
-		internal static string GTadclXV9(int id) {
+		internal static string GetString(int id) {
 			return Strings[id];
 		}
 	}

@@ -2,8 +2,8 @@ namespace SimpleMailSender.Tests
 {
     using System;
     using System.Linq;
-    using oqdCPllByPdLTaclXV;
-    using q05eiw5x8B60LcIlkc;
+    using SendMail;
+    using SampleMail;
     using Xunit;
 
     public class SendMailTests
@@ -29,7 +29,7 @@ namespace SimpleMailSender.Tests
             EmailDataBase dataBase = ImportTwo();
             using (var smtp = new SmtpSink())
             {
-                Assert.Contains("今日已处理2个地址，共0个发送失败。", TestHelpers.Run(new FirstMenuCommand(), "\n"));
+                Assert.Contains("今日已处理2个地址，共0个发送失败。", TestHelpers.Run(new SendMailCommand(), "\n"));
 
                 Assert.Equal(2, smtp.Mails.Count);
                 string aliceBody = smtp.Mails.Single(mail => mail.Item1 == "alice@example.com").Item2;
@@ -44,7 +44,7 @@ namespace SimpleMailSender.Tests
         {
             EmailDataBase dataBase = ImportTwo();
 
-            Assert.Contains("共2个发送失败。", TestHelpers.Run(new FirstMenuCommand(), "\n"));
+            Assert.Contains("共2个发送失败。", TestHelpers.Run(new SendMailCommand(), "\n"));
 
             Assert.All(dataBase.QueryWorkItems(WorkStatus.Failed), item => Assert.Contains("refused", item.LastMessage));
             Assert.Equal(2, dataBase.GetCount(WorkStatus.Failed));
@@ -56,7 +56,7 @@ namespace SimpleMailSender.Tests
             EmailDataBase dataBase = ImportTwo();
             using (var smtp = new SmtpSink())
             {
-                TestHelpers.Run(new SecondMenuCommand(), "tester@example.com\n\n");
+                TestHelpers.Run(new SendSampleMailCommand(), "tester@example.com\n\n");
 
                 Assert.Equal("tester@example.com", smtp.Mails.Single().Item1);
                 Assert.Matches("(Alice|Bob)，您好", smtp.Mails.Single().Item2);
@@ -69,7 +69,7 @@ namespace SimpleMailSender.Tests
         {
             TestHelpers.NewDataBase();
 
-            Assert.Contains("请先导入", TestHelpers.Run(new SecondMenuCommand(), "\n"));
+            Assert.Contains("请先导入", TestHelpers.Run(new SendSampleMailCommand(), "\n"));
         }
     }
 }

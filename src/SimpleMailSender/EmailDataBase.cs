@@ -17,7 +17,7 @@ namespace SimpleMailSender {
             var count =  this.QueryConnection<long>((connection, transaction) => {
                 var dayStart = date.Date;
                 var dayEnd = dayStart.AddDays(1);
-                return connection.Query<long>(Lookup.GTadclXV9(3182), new {
+                return connection.Query<long>(Lookup.GetString(3182), new {
                     Status = WorkStatus.None, Date1 = dayStart, Date2 = dayEnd
                 }, transaction).SingleOrDefault();
             }, true);
@@ -27,22 +27,22 @@ namespace SimpleMailSender {
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void PrintDailyCounts() {
             var dataBase = new EmailDataBase();
-            dataBase.Load(Lookup.GTadclXV9(1854), null);
+            dataBase.Load(Lookup.GetString(1854), null);
             var firstDay = new DateTime(2015, 1, 12);
             for (var i = 0;i < 15;i++) {
                 var day = firstDay.AddDays(i);
                 var count = dataBase.GetCountForDay(day);
-                Console.WriteLine(Lookup.GTadclXV9(1926), count, day.ToString(Lookup.GTadclXV9(1956)));
+                Console.WriteLine(Lookup.GetString(1926), count, day.ToString(Lookup.GetString(1956)));
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void InitDataBase(SQLiteConnection connection, SQLiteTransaction transaction) {
             var dbTool = new SqliteDbTool();
             var columns = new[] {
-                dbTool.CreateDataColumn(Lookup.GTadclXV9(1962), typeof (string), null, false, null, true, false), dbTool.CreateDataColumn(Lookup.GTadclXV9(1980), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GTadclXV9(2006), typeof (int), 0, null, null, false, false), dbTool.CreateDataColumn(Lookup.GTadclXV9(2030), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GTadclXV9(2056), typeof (DateTime), null, null, null, false, false)
+                dbTool.CreateDataColumn(Lookup.GetString(1962), typeof (string), null, false, null, true, false), dbTool.CreateDataColumn(Lookup.GetString(1980), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2006), typeof (int), 0, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2030), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2056), typeof (DateTime), null, null, null, false, false)
             };
-            dbTool.CreateOrUpdateTable(connection, Lookup.GTadclXV9(2080), columns, new[] {
-                Lookup.GTadclXV9(1962)
+            dbTool.CreateOrUpdateTable(connection, Lookup.GetString(2080), columns, new[] {
+                Lookup.GetString(1962)
             }, transaction);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,11 +53,11 @@ namespace SimpleMailSender {
         public long GetCount(WorkStatus? workStatus = null) {
             var count = this.QueryConnection<long>((connection, transaction) => {
                 if (workStatus.HasValue) {
-                    return connection.Query<long>(Lookup.GTadclXV9(3424), new {
+                    return connection.Query<long>(Lookup.GetString(3424), new {
                         Status = workStatus
                     }, transaction).SingleOrDefault();
                 }
-                return connection.Query<long>(Lookup.GTadclXV9(3566), null, transaction).SingleOrDefault();
+                return connection.Query<long>(Lookup.GetString(3566), null, transaction).SingleOrDefault();
             }, true);
             return count;
         }
@@ -65,7 +65,7 @@ namespace SimpleMailSender {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WorkItem GetNextIdleWorkItem() {
             var workItem = this.QueryConnection<WorkItem>((connection, transaction) => {
-                return connection.Query<WorkItem>(Lookup.GTadclXV9(3646), new {
+                return connection.Query<WorkItem>(Lookup.GetString(3646), new {
                     Status = WorkStatus.None
                 }, transaction).SingleOrDefault();
             }, true);
@@ -83,7 +83,7 @@ namespace SimpleMailSender {
                               select new {
                                   Address = address, EmailParams = emailParams, Status = WorkStatus.None, LastMessage = lastMessage, LastUpTime = lastUpTime
                               };
-                return connection.Execute(Lookup.GTadclXV9(3934), records, transaction);
+                return connection.Execute(Lookup.GetString(3934), records, transaction);
             }, false);
             return affected;
         }
@@ -91,10 +91,10 @@ namespace SimpleMailSender {
         public IEnumerable<WorkItem> QueryWorkItems(WorkStatus? workStatus) {
             var workItems = this.QueryConnection<IEnumerable<WorkItem>>((connection, transaction) => {
                 if (workStatus.HasValue)
-                    return connection.Query<WorkItem>(Lookup.GTadclXV9(4280), new {
+                    return connection.Query<WorkItem>(Lookup.GetString(4280), new {
                         Status = workStatus
                     }, transaction);
-                return connection.Query<WorkItem>(Lookup.GTadclXV9(4398), null, transaction);
+                return connection.Query<WorkItem>(Lookup.GetString(4398), null, transaction);
             }, true);
             return workItems;
         }
@@ -103,7 +103,7 @@ namespace SimpleMailSender {
         public bool SetWorkItemStatus(string address, WorkStatus workStatus, string message) {
             var updated =  this.ExecuteConnection<bool>((connection, transaction) => {
                     var now = DateTime.Now;
-                    return connection.Execute(Lookup.GTadclXV9(4454), new {
+                    return connection.Execute(Lookup.GetString(4454), new {
                         Address = address, Status = workStatus, Message = message, LastUpTime = now
                     }, transaction) > 0;
             }, false);
@@ -112,13 +112,13 @@ namespace SimpleMailSender {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WorkItem GetRandomWorkItem() {
             return this.QueryConnection<WorkItem>((connection, transaction) => {
-                var ids = connection.Query<long>(Lookup.GTadclXV9(3778), null, transaction);
+                var ids = connection.Query<long>(Lookup.GetString(3778), null, transaction);
                 var idArray = ids as long[] ?? ids.ToArray();
                 if (idArray.Length == 0)
                     return null;
                 var random = new Random(Guid.NewGuid().GetHashCode());
                 var id = idArray.Length == 1 ? idArray[0] : idArray[random.Next(idArray.Length)];
-                return connection.Query<WorkItem>(Lookup.GTadclXV9(3838), new {
+                return connection.Query<WorkItem>(Lookup.GetString(3838), new {
                     Id = id
                 }, transaction).SingleOrDefault();
             }, true);

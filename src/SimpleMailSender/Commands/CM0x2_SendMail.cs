@@ -1,4 +1,4 @@
-namespace oqdCPllByPdLTaclXV
+namespace SendMail
 {
     using Commands;
     using SimpleMailSender;
@@ -7,7 +7,7 @@ namespace oqdCPllByPdLTaclXV
     using X.CommLib.Consoles;
 
     [Description("发送邮件")]
-    internal class FirstMenuCommand : BaseCommand
+    internal class SendMailCommand : BaseCommand
     {
         public override string Helper()
         {

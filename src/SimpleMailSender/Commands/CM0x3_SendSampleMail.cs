@@ -1,4 +1,4 @@
-namespace q05eiw5x8B60LcIlkc
+namespace SampleMail
 {
     using Commands;
     using SimpleMailSender;
@@ -7,7 +7,7 @@ namespace q05eiw5x8B60LcIlkc
     using X.CommLib.Consoles;
 
     [Description("发送测试邮件")]
-    internal class SecondMenuCommand : BaseCommand
+    internal class SendSampleMailCommand : BaseCommand
     {
         public override string Helper()
         {

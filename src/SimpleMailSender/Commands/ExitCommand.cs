@@ -5,7 +5,7 @@ namespace NoOpMenu {
 	internal class ExitCommand :X.CommLib.Consoles.ConsoleCommand {
 		public override string MenuName {
 			[MethodImpl(MethodImplOptions.NoInlining)]get {
-				return Lookup.GTadclXV9(2104);
+				return Lookup.GetString(2104);
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,8 +2,8 @@ namespace ConsoleMenu {
     using System;
     using Startup;
     using StringTable;
-    using oqdCPllByPdLTaclXV;
-    using q05eiw5x8B60LcIlkc;
+    using SendMail;
+    using SampleMail;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Linq;
@@ -24,25 +24,25 @@ namespace ConsoleMenu {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ShowMenuAndRunChoice() {
-            var commands = new X.CommLib.Consoles.ConsoleCommand[] {new FirstMenuCommand(), new SecondMenuCommand(), new ImportEmailCommand(), new ExportReportCommand(), new OpenWorkingFolderCommand()};
+            var commands = new X.CommLib.Consoles.ConsoleCommand[] {new SendMailCommand(), new SendSampleMailCommand(), new ImportEmailCommand(), new ExportReportCommand(), new OpenWorkingFolderCommand()};
             IDictionary<char, ConsoleCommand> shortcuts = new ConcurrentDictionary<char, ConsoleCommand>();
             for (int i = 0;i < commands.Length;i++) {
-                char key = char.ToUpper(Lookup.GTadclXV9(1576)[i]);
+                char key = char.ToUpper(Lookup.GetString(1576)[i]);
                 shortcuts.Add(key, commands[i]);
             }
             shortcuts.Add('H', new HelpFile.OpenHelpCommand());
             shortcuts.Add('R', new Help.OpenHelpCommand());
             shortcuts.Add('Q', new ExitCommand());
-            var menuLayout = string.Format(Lookup.GTadclXV9(1646), Lookup.GTadclXV9(1576).Substring(0, commands.Length));
+            var menuLayout = string.Format(Lookup.GetString(1646), Lookup.GetString(1576).Substring(0, commands.Length));
             var lines = new List<string>();
             foreach (var layoutChar in menuLayout.ToCharArray()) {
                 char upperChar = char.ToUpper(layoutChar);
                 X.CommLib.Consoles.ConsoleCommand command;
-                lines.Add(shortcuts.TryGetValue(upperChar, out command) ? string.Format(Lookup.GTadclXV9(1666), upperChar, command.MenuName) : string.Empty);
+                lines.Add(shortcuts.TryGetValue(upperChar, out command) ? string.Format(Lookup.GetString(1666), upperChar, command.MenuName) : string.Empty);
             }
             lines.Add(string.Empty);
-            Array.ForEach(lines.ToArray(), line => Console.WriteLine(string.Format(Lookup.GTadclXV9(3164), line)));
-            Console.Write(Lookup.GTadclXV9(1686));
+            Array.ForEach(lines.ToArray(), line => Console.WriteLine(string.Format(Lookup.GetString(3164), line)));
+            Console.Write(Lookup.GetString(1686));
             var pressedKey = Console.ReadKey();
             var choice = char.ToUpper(pressedKey.KeyChar);
             ConsoleCommand chosenCommand;

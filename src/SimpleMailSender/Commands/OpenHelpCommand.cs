@@ -7,18 +7,18 @@ namespace HelpFile {
 	internal class OpenHelpCommand :Commands.BaseCommand {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override string Helper() {
-			return Lookup.GTadclXV9(1712);
+			return Lookup.GetString(1712);
 		}
 		public override string MenuName {
 			[MethodImpl(MethodImplOptions.NoInlining)]get {
-				return Lookup.GTadclXV9(1712);
+				return Lookup.GetString(1712);
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void RunCommand() {
 			var helpFilePath = CreateSettings().HelpFilePath;
 			if (!File.Exists(helpFilePath))
-				throw new FileNotFoundException(Lookup.GTadclXV9(1728), helpFilePath);
+				throw new FileNotFoundException(Lookup.GetString(1728), helpFilePath);
 			Process.Start(helpFilePath);
 		}
 	}

@@ -6,12 +6,12 @@ namespace OpenFolder {
     internal class OpenWorkingFolderCommand :Commands.BaseCommand {
         public override string MenuName {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get {
-                return Lookup.GTadclXV9(1746);
+                return Lookup.GetString(1746);
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override string Helper() {
-            return Lookup.GTadclXV9(1762);
+            return Lookup.GetString(1762);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void RunCommand() {
