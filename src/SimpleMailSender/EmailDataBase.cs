@@ -7,7 +7,7 @@ namespace SimpleMailSender {
     using X.CommLib.DbTools;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
-    public class EmailDataBase :X.CommLib.DbTools.SqliteDataManager {
+    public class EmailDataBase :SqliteDataManager {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EmailDataBase() : base(true) {
         }

@@ -2,7 +2,7 @@ namespace NoOpMenu {
 	using StringTable;
 	using System.Runtime.CompilerServices;
     using X.CommLib.Consoles;
-	internal class ExitCommand :X.CommLib.Consoles.ConsoleCommand {
+	internal class ExitCommand :ConsoleCommand {
 		public override string MenuName {
 			[MethodImpl(MethodImplOptions.NoInlining)]get {
 				return Lookup.GetString(2104);

@@ -12,7 +12,7 @@ namespace ConsoleMenu {
     using Reports;
     using OpenFolder;
     using NoOpMenu;
-    internal class MainMenuCommand :X.CommLib.Consoles.ConsoleCommand {
+    internal class MainMenuCommand :ConsoleCommand {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void RunCommand() {
             do {
@@ -24,7 +24,7 @@ namespace ConsoleMenu {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ShowMenuAndRunChoice() {
-            var commands = new X.CommLib.Consoles.ConsoleCommand[] {new SendMailCommand(), new SendSampleMailCommand(), new ImportEmailCommand(), new ExportReportCommand(), new OpenWorkingFolderCommand()};
+            var commands = new ConsoleCommand[] {new SendMailCommand(), new SendSampleMailCommand(), new ImportEmailCommand(), new ExportReportCommand(), new OpenWorkingFolderCommand()};
             IDictionary<char, ConsoleCommand> shortcuts = new ConcurrentDictionary<char, ConsoleCommand>();
             for (int i = 0;i < commands.Length;i++) {
                 char key = char.ToUpper(Lookup.GetString(1576)[i]);
@@ -37,7 +37,7 @@ namespace ConsoleMenu {
             var lines = new List<string>();
             foreach (var layoutChar in menuLayout.ToCharArray()) {
                 char upperChar = char.ToUpper(layoutChar);
-                X.CommLib.Consoles.ConsoleCommand command;
+                ConsoleCommand command;
                 lines.Add(shortcuts.TryGetValue(upperChar, out command) ? string.Format(Lookup.GetString(1666), upperChar, command.MenuName) : string.Empty);
             }
             lines.Add(string.Empty);

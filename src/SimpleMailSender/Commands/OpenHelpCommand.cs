@@ -4,7 +4,7 @@ namespace HelpFile {
 	using System.Runtime.CompilerServices;
 	using System.Diagnostics;
 	using System.IO;
-	internal class OpenHelpCommand :Commands.BaseCommand {
+	internal class OpenHelpCommand :BaseCommand {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override string Helper() {
 			return Lookup.GetString(1712);

@@ -3,7 +3,7 @@ namespace OpenFolder {
     using X.CommLib.Ctrl.Forms;
     using Startup;
     using StringTable;
-    internal class OpenWorkingFolderCommand :Commands.BaseCommand {
+    internal class OpenWorkingFolderCommand :BaseCommand {
         public override string MenuName {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get {
                 return Lookup.GetString(1746);
