@@ -14,14 +14,13 @@ namespace SimpleMailSender {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private long GetCountForDay(DateTime date) {
-            var count =  this.QueryConnection<long>((connection, transaction) => {
+            return this.QueryConnection<long>((connection, transaction) => {
                 var dayStart = date.Date;
                 var dayEnd = dayStart.AddDays(1);
                 return connection.Query<long>(Lookup.GetString(3182), new {
                     Status = WorkStatus.None, Date1 = dayStart, Date2 = dayEnd
                 }, transaction).SingleOrDefault();
             }, true);
-            return count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -39,7 +38,7 @@ namespace SimpleMailSender {
         protected override void InitDataBase(SQLiteConnection connection, SQLiteTransaction transaction) {
             var dbTool = new SqliteDbTool();
             var columns = new[] {
-                dbTool.CreateDataColumn(Lookup.GetString(1962), typeof (string), null, false, null, true, false), dbTool.CreateDataColumn(Lookup.GetString(1980), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2006), typeof (int), 0, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2030), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2056), typeof (DateTime), null, null, null, false, false)
+                dbTool.CreateDataColumn(Lookup.GetString(1962), typeof (string), null, false, null, true, false), dbTool.CreateDataColumn(Lookup.GetString(1980), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2006), typeof (int), (int) WorkStatus.None, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2030), typeof (string), null, null, null, false, false), dbTool.CreateDataColumn(Lookup.GetString(2056), typeof (DateTime), null, null, null, false, false)
             };
             dbTool.CreateOrUpdateTable(connection, Lookup.GetString(2080), columns, new[] {
                 Lookup.GetString(1962)
@@ -51,7 +50,7 @@ namespace SimpleMailSender {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public long GetCount(WorkStatus? workStatus = null) {
-            var count = this.QueryConnection<long>((connection, transaction) => {
+            return this.QueryConnection<long>((connection, transaction) => {
                 if (workStatus.HasValue) {
                     return connection.Query<long>(Lookup.GetString(3424), new {
                         Status = workStatus
@@ -59,55 +58,47 @@ namespace SimpleMailSender {
                 }
                 return connection.Query<long>(Lookup.GetString(3566), null, transaction).SingleOrDefault();
             }, true);
-            return count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WorkItem GetNextIdleWorkItem() {
-            var workItem = this.QueryConnection<WorkItem>((connection, transaction) => {
+            return this.QueryConnection<WorkItem>((connection, transaction) => {
                 return connection.Query<WorkItem>(Lookup.GetString(3646), new {
                     Status = WorkStatus.None
                 }, transaction).SingleOrDefault();
             }, true);
-            return workItem;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int ImportEmailAddresses(EmailData[] emailDatas) {
-            var affected =  this.ExecuteConnection<int>((connection, transaction) => {
+            return this.ExecuteConnection<int>((connection, transaction) => {
                 var lastMessage = string.Empty;
                 var lastUpTime = DateTime.Now;
                 var records = from emailData in emailDatas
-                              let address = emailData.Address
-                              let emailParams = emailData.EmailParams
                               select new {
-                                  Address = address, EmailParams = emailParams, Status = WorkStatus.None, LastMessage = lastMessage, LastUpTime = lastUpTime
+                                  Address = emailData.Address, EmailParams = emailData.EmailParams, Status = WorkStatus.None, LastMessage = lastMessage, LastUpTime = lastUpTime
                               };
                 return connection.Execute(Lookup.GetString(3934), records, transaction);
             }, false);
-            return affected;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<WorkItem> QueryWorkItems(WorkStatus? workStatus) {
-            var workItems = this.QueryConnection<IEnumerable<WorkItem>>((connection, transaction) => {
+            return this.QueryConnection<IEnumerable<WorkItem>>((connection, transaction) => {
                 if (workStatus.HasValue)
                     return connection.Query<WorkItem>(Lookup.GetString(4280), new {
                         Status = workStatus
                     }, transaction);
                 return connection.Query<WorkItem>(Lookup.GetString(4398), null, transaction);
             }, true);
-            return workItems;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool SetWorkItemStatus(string address, WorkStatus workStatus, string message) {
-            var updated =  this.ExecuteConnection<bool>((connection, transaction) => {
-                    var now = DateTime.Now;
+            return this.ExecuteConnection<bool>((connection, transaction) => {
                     return connection.Execute(Lookup.GetString(4454), new {
-                        Address = address, Status = workStatus, Message = message, LastUpTime = now
+                        Address = address, Status = workStatus, Message = message, LastUpTime = DateTime.Now
                     }, transaction) > 0;
             }, false);
-            return updated;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WorkItem GetRandomWorkItem() {
