@@ -23,11 +23,11 @@ namespace Import
 
         protected override void RunCommand()
         {
-            string userDocument = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            string desktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             OpenFileDialog dialog = new OpenFileDialog()
             {
                 Title = "选择收件人Csv文件",
-                InitialDirectory = userDocument,
+                InitialDirectory = desktopFolder,
                 DefaultExt = ".csv",
                 Filter = "Csv files (*.csv)|*.csv|CSV File(*.CSV)|*.CSV|All files (*.*)|*.*"
             };
