@@ -59,6 +59,7 @@ namespace SimpleMailSender.Tests
             string file = Directory.GetFiles(desktop).Except(before).Single();
             Assert.Contains("邮件发送工作报表_发送失败_", file);
             string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
             Assert.Equal(2, lines.Length);
             Assert.StartsWith("Failed,refused,", lines[1]);
             Assert.Contains("bob@example.com", lines[1]);
